@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.U2D;
 using UnityEngine.UI;
 
 public class FinishGameViewController : BaseView

@@ -208,7 +208,7 @@ namespace Level1
 			// Items whose name contains "garbage" point to the trash; every other item points to
 			// the carton.
 			if (!garbages[0].name.Contains("garbage")) { targetPos = carton.transform.Find("Collider").position; }
-			LevelPageManager.Instance.uiController.ShowHandTip(garbages[0].transform.position, targetPos);
+			LevelPageManager.Instance.uiController.ShowHandTip(garbages[0].transform.position, targetPos, 0.7f);
 			return true;
 		}
 		#endregion

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using System.Collections;
-using UI;
 using UnityEngine;
 
 namespace Level3

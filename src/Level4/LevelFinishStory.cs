@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using DG.Tweening;
-using LevelManagerBase;
 using Object = UnityEngine.Object;
-using xy3;
 using Spine;
 using Spine.Unity;
 
@@ -41,7 +39,7 @@ namespace Level4
             // the base set.
             _direction = new []
             {
-                DD.Left, DD.Down, DD.Right, DD.Up
+                DD.LEFT, DD.DOWN, DD.RIGHT, DD.UP
             }.ToList();
         }
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 namespace Level4

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.Events;
 using DG.Tweening;
