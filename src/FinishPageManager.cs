@@ -47,7 +47,7 @@ public class FinishPageManager : GamePageManager
             {
                 // The coroutine runs on the UI controller so it survives independently of this
                 // manager.
-                uiController.StartCoroutine(uiController.ShowUI());
+                uiController.StartCoroutine(uiController.ShowUI(2));
             });
         };
 

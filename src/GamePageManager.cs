@@ -73,7 +73,7 @@ public class GamePageManager : MonoBehaviour
 		{
 			if (this == null) return;
 			if (bought) open();
-			else Loading.Create("MapPage");
+			else Loading.Create("MapPage", 0.5f);
 		};
 	}
 

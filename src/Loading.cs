@@ -24,7 +24,7 @@ public class Loading : MonoBehaviour
 		get { return current != null; }
 	}
 
-	public static Loading Create(string scene, float delay = 0.5f)
+	public static Loading Create(string scene, float delay = 2f)
 	{
 		GameObject go = new GameObject("Loading", typeof(RectTransform));
 		RectTransform rect = go.GetComponent<RectTransform>();

@@ -117,6 +117,6 @@ public class MapPageViewController : MonoBehaviour
 		}
 		m_Loading = true;
 		AudioManager.Instance.PlaySoundEffect("UI/button_common");
-		Loading.Create(levelNodes[index].gameObject.name);
+		Loading.Create(levelNodes[index].gameObject.name, 0.5f);
 	}
 }

@@ -72,7 +72,7 @@ public class PresentPopupController : BasePopUp
 		if (!m_Leaving)
 		{
 			m_Leaving = true;
-			Loading.Create("MapPage");
+			Loading.Create("MapPage", 0.5f);
 		}
 	}
 }

@@ -26,7 +26,7 @@ public class FinaleTests : Play
 	public void TheFinalePlaysBehindTheLockAndEndsOnTheMap()
 	{
 		Unlock();
-		Run("wait 5\ntap Next\nwait 14");
+		Run("wait 5\ntap Next\nwait 16");
 		Assert.True(Printed("[audio] play Story/Level6Story/4"));
 		Assert.True(Printed("[audio] play Sounds/LV6/next5"));
 		Assert.True(Printed("[scene] MapPage"));
@@ -91,7 +91,7 @@ public class FinaleTests : Play
 		Assert.Equal(-3840, ((RectTransform)Find("NextDisplay").transform).anchoredPosition.x, 1);
 		Assert.Equal(adsRemoved ? 0 : 2, Count("[ads] Banner shown"));
 		Assert.False(Printed("[scene] MapPage"));
-		Run("wait 1");
+		Run("wait 3");
 		Assert.Equal(-60, ((RectTransform)Find("HomeBtn").transform).anchoredPosition.y, 1);
 		Assert.Equal(1, UnlockManager.instance.GetLvCompleteCount());
 		Run("wait 1");
@@ -107,7 +107,7 @@ public class FinaleTests : Play
 		Assert.False(Printed("[audio] stop Sounds/LV6/type"));
 		Run("wait 0.2");
 		Assert.True(Printed("[audio] stop Sounds/LV6/type"));
-		Run("wait 1");
+		Run("wait 2.5");
 		Assert.True(Printed("[scene] MapPage"));
 		Assert.False(Printed("[audio] play Sounds/LV6/next5"));
 		Assert.Equal(1, UnlockManager.instance.GetLvCompleteCount());
