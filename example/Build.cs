@@ -79,10 +79,15 @@ public static class Build
 	}
 
 	/// <summary>
-	/// A scene's EventTrigger: a tap on the object runs the handler.
+	/// A scene's EventTrigger: a tap on the object runs the handler. A scene object is hit
+	/// through its collider, so one is added where it has none.
 	/// </summary>
 	public static void OnClick(GameObject go, UnityAction action)
 	{
+		if (!(go.transform is RectTransform) && go.GetComponent<Collider2D>() == null)
+		{
+			Collider(go);
+		}
 		var trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
 		var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
 		entry.callback.AddListener(data => action());

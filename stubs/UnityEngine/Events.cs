@@ -159,10 +159,10 @@ namespace UnityEngine
 {
     public static partial class Host
     {
-        /// <summary>Delivers a tap: false when go is inactive or a full-screen raycast Graphic drawn above swallows it. Runs no frame.</summary>
+        /// <summary>Delivers a tap: false when go is inactive, is a scene object without an enabled Collider2D (no raycast hits it), or a full-screen raycast Graphic drawn above swallows it. Runs no frame.</summary>
         public static bool Tap(GameObject go)
         {
-            if (go == null || !go.activeInHierarchy || Blocked(go)) return false;
+            if (!Hit(go)) return false;
             Vector3 p = go.transform.position;
             Input.mousePosition = p;
             var data = new PointerEventData { position = p };
@@ -181,7 +181,7 @@ namespace UnityEngine
         /// <summary>Presses go, drags it onto onto (contact between their colliders), holds it there `frames` frames, lets go.</summary>
         public static bool Drag(GameObject go, GameObject onto, int frames = 1)
         {
-            if (go == null || !go.activeInHierarchy || Blocked(go)) return false;
+            if (!Hit(go)) return false;
             Vector3 start = go.transform.position, end = onto.transform.position;
             bool mouse = HasCollider(go);
             Input.mousePosition = start;
@@ -210,6 +210,9 @@ namespace UnityEngine
             if (mouse) Mouse(go, "OnMouseUp");
             return true;
         }
+
+        static bool Hit(GameObject go) =>
+            go != null && go.activeInHierarchy && (go.transform is RectTransform || HasCollider(go)) && !Blocked(go);
 
         /// <summary>True when an active, enabled, raycast-target Graphic stretched over the whole screen (anchors (0,0)-(1,1)) is drawn after go's subtree.</summary>
         static bool Blocked(GameObject go)
