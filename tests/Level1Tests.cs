@@ -51,9 +51,10 @@ public class Level1Tests : Play
 		Assert.True(Find("Gaming").activeSelf && Find("FirstBar").activeSelf);
 		Assert.Equal(-60, Find("HomeBtn").transform.localPosition.y);
 
-		Run("tap WoodTool\ntap PesticideTool\ntap BookTool\ndrag MopTool patch1/Collider 20\nwait 1");
+		Run("tap WoodTool\ntap oldwood1\ntap PesticideTool\ntap BookTool\ndrag MopTool patch1/Collider 20\nwait 1");
 		Assert.False(Printed("[audio] play Vo/12") || Printed("[audio] play Vo/13") || Find("JigsawBookPopup") != null);
 		Assert.Equal(1, Alpha("patch1"));
+		Assert.True(Find("oldwood1").activeSelf);
 
 		Run(Bins + "tap WoodTool");
 		Assert.True(Tool("CartonTool").Complete && Printed("[audio] play Vo/12"));
