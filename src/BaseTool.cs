@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -13,14 +14,19 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
 
 	protected virtual void Awake()
 	{
-		ShowLock(isLocked);
+		OnLockChanged();
+		Transform lockMark = transform.Find("Lock");
+		if (lockMark != null)
+		{
+			lockMark.gameObject.SetActive(isLocked);
+		}
 	}
 
 	protected virtual void Start()
 	{
 		if (isLocked && IapPopUp.IsBought(iapShopType))
 		{
-			Unlock();
+			Unlock(false);
 		}
 	}
 
@@ -47,18 +53,37 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
 	{
 	}
 
-	public void Unlock()
+	/// <summary>
+	/// Runs when the lock is set up or lifted.
+	/// </summary>
+	protected virtual void OnLockChanged()
 	{
-		isLocked = false;
-		ShowLock(false);
 	}
 
-	private void ShowLock(bool shown)
+	/// <summary>
+	/// Lifts the lock; with anim the lock mark shrinks away instead of vanishing.
+	/// </summary>
+	public void Unlock(bool anim = true)
 	{
+		isLocked = false;
+		OnLockChanged();
 		Transform lockMark = transform.Find("Lock");
-		if (lockMark != null)
+		if (lockMark == null || !lockMark.gameObject.activeSelf)
 		{
-			lockMark.gameObject.SetActive(shown);
+			return;
+		}
+		if (anim)
+		{
+			Vector3 scale = lockMark.localScale;
+			lockMark.DOScale(Vector3.zero, 0.3f).SetEase(Ease.InBack).OnComplete(() =>
+			{
+				lockMark.gameObject.SetActive(false);
+				lockMark.localScale = scale;
+			});
+		}
+		else
+		{
+			lockMark.gameObject.SetActive(false);
 		}
 	}
 }
