@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using DG.Tweening;
 using UnityEngine;
@@ -45,15 +44,6 @@ public class BasePopUp : MonoBehaviour
 		GameObject go = Instantiate(prefab);
 		go.name = name;
 		T popup = go.GetComponent<T>();
-		if (popup == null)
-		{
-			popup = go.GetComponentInChildren<T>(true);
-		}
-		if (popup == null)
-		{
-			Destroy(go);
-			throw new InvalidOperationException("Popup prefab \"" + name + "\" has no " + typeof(T).Name);
-		}
 		popup.scaleCenter = scaleCenter;
 		popup.Grow();
 		return popup;
