@@ -43,6 +43,9 @@ public static partial class Scenes
 			view.text2 = lines[1];
 			view.text3 = lines[2];
 			view.pencilAudio = Inactive(Build.Node("PencilAudio", game));
+			var pencil = view.pencilAudio.gameObject.AddComponent<AudioSource>();
+			pencil.clip = Resources.Load<AudioClip>("Sounds/LV5/pencil");
+			pencil.loop = true;
 			view.perfumeSet = Build.Node("PerfumeSet", game, -2, 1.5f).transform;
 			var perfumeSet = Build.Collider(view.perfumeSet.gameObject);
 			Build.Particle("Mist", view.perfumeSet);

@@ -67,6 +67,7 @@ public class Level5Tests : Play
 		Assert.Equal(At("LetterSet"), At("Letter"));
 		Assert.False(Find("Stamp").GetComponent<SpriteDrag>().enabled);
 		Assert.Equal(1f, Find("Line2").GetComponent<SpriteRenderer>().color.a);
+		Assert.Equal(3, Host.Printed.FindAll(line => line == "[audio] stop Sounds/LV5/pencil").Count);
 		Assert.True(Find("LetterIcon").GetComponent<UIToolCompleteCheck>().Complete);
 		Run("tap LetterIcon\nwait 0.5");
 		Assert.Null(Find("LetterMakePopup"));

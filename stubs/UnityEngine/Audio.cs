@@ -22,6 +22,8 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
+        /// <summary>Plays the clip whenever the source becomes active and enabled.</summary>
+        public bool playOnAwake = true;
 
         bool playing;
         bool sounding;
@@ -71,6 +73,11 @@ namespace UnityEngine
                 playing = false;
                 sounding = false;
             }
+        }
+
+        void OnEnable()
+        {
+            if (playOnAwake) Play();
         }
 
         void OnDisable() => Stop();
