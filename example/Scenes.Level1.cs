@@ -110,18 +110,6 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A dragged tool on go: its SpriteDrag, collider and trigger with the given targets.
-	/// </summary>
-	static T DragTool<T>(GameObject go, bool colliderOn, params Collider2D[] targets) where T : CollisionTriggerTool
-	{
-		go.AddComponent<SpriteDrag>();
-		Build.Collider(go, colliderOn);
-		var tool = go.AddComponent<T>();
-		tool.targetColliders = new List<Collider2D>(targets);
-		return tool;
-	}
-
-	/// <summary>
 	/// A hidden brush in the canvas that rubs the sprite over target.
 	/// </summary>
 	static RectTransform Brush(string name, Transform canvas, Collider2D target, UnityAction<CollisionTriggerTool> onHover)

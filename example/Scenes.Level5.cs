@@ -181,10 +181,7 @@ public static partial class Scenes
 	/// </summary>
 	static CollisionTriggerTool DraggedTool(GameObject go, Collider2D target, UnityAction<CollisionTriggerTool> hover)
 	{
-		go.AddComponent<SpriteDrag>();
-		Build.Collider(go);
-		var tool = go.AddComponent<CollisionTriggerTool>();
-		tool.targetColliders.Add(target);
+		var tool = DragTool<CollisionTriggerTool>(go, true, target);
 		tool.onHover.AddListener(hover);
 		return tool;
 	}

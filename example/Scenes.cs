@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -52,6 +53,18 @@ public static partial class Scenes
 		bar.gameObject.AddComponent<BottomText>();
 		Build.Button("NextBtn", bar, null, 300, 0);
 		return story;
+	}
+
+	/// <summary>
+	/// A dragged tool on go: its SpriteDrag, collider and trigger with the given targets.
+	/// </summary>
+	public static T DragTool<T>(GameObject go, bool colliderOn, params Collider2D[] targets) where T : CollisionTriggerTool
+	{
+		go.AddComponent<SpriteDrag>();
+		Build.Collider(go, colliderOn);
+		var tool = go.AddComponent<T>();
+		tool.targetColliders = new List<Collider2D>(targets);
+		return tool;
 	}
 
 	/// <summary>
