@@ -23,8 +23,6 @@ public class LevelStoryBase : MonoBehaviour
 	/// <summary>Raised once when the story ends; never inside StartStory.</summary>
 	public event Action OnStoryEnd;
 
-	static Button sharedSkipButton;
-
 	int step;
 	int stepToken;
 	bool stepPlaying;
@@ -174,8 +172,5 @@ public class LevelStoryBase : MonoBehaviour
 			GameObject go = GameObject.Find("SkipBtn");
 			if (go != null) skipButton = go.GetComponent<Button>();
 		}
-		// Stories of one scene share the button: a later story finds it even once it is hidden.
-		if (skipButton == null) skipButton = sharedSkipButton;
-		else sharedSkipButton = skipButton;
 	}
 }
