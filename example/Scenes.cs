@@ -68,7 +68,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A second-bar page: a ToggleGroup whose icons each carry a Toggle and a ToolIconButton.
+	/// A second-bar page: a ToggleGroup whose icons each carry a Toggle and a ToolIconButton. The
+	/// last icon is locked behind all content.
 	/// </summary>
 	public static RectTransform IconBar(string name, Transform parent, int icons)
 	{
@@ -79,7 +80,13 @@ public static partial class Scenes
 		{
 			var icon = Build.Image(name + i, bar, 0, 200 - i * 100);
 			icon.gameObject.AddComponent<Toggle>().group = group;
-			icon.gameObject.AddComponent<ToolIconButton>();
+			var button = icon.gameObject.AddComponent<ToolIconButton>();
+			if (i == icons)
+			{
+				button.isLocked = true;
+				button.iapShopType = IapPopUp.IapShopType.Full_Content;
+				Build.Image("Lock", icon.transform);
+			}
 		}
 		return bar;
 	}

@@ -113,8 +113,8 @@ public class Level5Tests : Play
 		Run(Letter + "\ntap PerfumeIcon\nwait 0.5\n" + Pour + "\n" + Spray + "\ndrag Rope Scroll\nwait 1\ntap RopeEnd2/Collider");
 		Assert.Equal(At("RopeEnd1/Collider"), At("HandClickTip"));
 		Assert.False(Find("SecondBar").activeSelf);
-		Run("tap RopeEnd1/Collider\nwait 3\ntap Bands1\ntap Bands3\ntap CloseBtn\nwait 5");
-		Assert.Equal(3, Find("Ribbon1").GetComponent<DisplaySpriteFrames>().displayIndex);
+		Run("tap RopeEnd1/Collider\nwait 3\ntap Bands2\ntap Bands1\ntap CloseBtn\nwait 5");
+		Assert.Equal(1, Find("Ribbon1").GetComponent<DisplaySpriteFrames>().displayIndex);
 		Assert.False(Find("Scroll").activeSelf);
 		Assert.False(Find("ScrollTool").GetComponent<SpriteDrag>().enabled);
 		Run("tap BottleIcon\nwait 1.5");

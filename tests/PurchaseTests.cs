@@ -64,10 +64,7 @@ public class PurchaseTests : Play
 	{
 		Run("load Level4");
 		var icons = Find("Retina").GetComponentsInChildren<ToolIconButton>(true);
-		foreach (var icon in icons)
-		{
-			icon.isLocked = true;
-		}
+		Assert.True(icons.Last().isLocked);
 		Plugins.NativeStore.MarkPaidForTest(UnlockManager.all_content);
 		UnlockManager.instance.Init();
 		Assert.Equal(3, icons.Count(icon => !icon.isLocked));
