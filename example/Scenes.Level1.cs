@@ -22,7 +22,8 @@ public static partial class Scenes
 			view.startStory.lv1 = Build.Node("lv1", view.startStory.transform).AddComponent<SkeletonAnimation>();
 			view.finishStory = Story<LevelFinishStory>("FinishStory", view.transform);
 			view.finishStory.lv1 = Build.Node("lv1", view.finishStory.transform).AddComponent<SkeletonAnimation>();
-			view.finishStory.gameObject.SetActive(false);
+			view.finishStory.enabled = false;
+			view.finishStory.transform.localScale = Vector3.zero;
 			Transform gaming = view.gaming = Build.Node("Gaming", view.transform).transform;
 			gaming.gameObject.SetActive(false);
 

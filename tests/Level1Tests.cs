@@ -13,7 +13,7 @@ public class Level1Tests : Play
 	static readonly string Bugs = "tap PesticideTool\nwait 1.2\n" + Each("drag PesticideTool bug{0}/Collider\nwait 3.5\n", "1", "2", "3");
 	const string Brushes = "drag DustTool dust/Collider 210\nwait 0.8\ndrag BrightTool bright/Collider 210\nwait 2.5\n";
 	static readonly string Mop = Each("drag MopTool patch{0}/Collider 95\n", "1", "2", "3") + "wait 2.5\n";
-	static readonly string Book = "tap BookTool\nwait 0.5\n" + Each("drag piece{0} slot{0}\n", "1", "2", "3", "4") + "wait 5.5\n";
+	static readonly string Book = "tap BookTool\nwait 0.5\n" + Each("drag piece{0} slot{0}\n", "1", "2", "3", "4") + "wait 6.5\n";
 
 	static string Each(string format, params string[] items) => string.Concat(items.Select(i => string.Format(format, i)));
 
@@ -31,6 +31,8 @@ public class Level1Tests : Play
 		Assert.Same(Find("carton/Set").transform, Find("toy1").transform.parent);
 		Assert.Equal(0, Alpha("paint_dust"));
 		Assert.All(new[] { "Vo/11", "Vo/12", "Vo/13", "Vo/14", "Vo/16", "Vo/20", "UI/all_done" }, s => Assert.True(Printed("[audio] play " + s)));
+		int story = Host.Printed.IndexOf("[audio] play Story/FinishStory/1");
+		Assert.InRange(story, Host.Printed.LastIndexOf("[audio] play UI/tool_done") + 1, Host.Printed.IndexOf("[audio] play UI/all_done") - 1);
 		Assert.True(Find("leveldone").GetComponent<ParticleSystem>().isPlaying);
 		Assert.False(Find("FirstBar").activeSelf);
 		Assert.True(Find("PresentPopup").activeInHierarchy);

@@ -606,14 +606,17 @@ namespace Level1
 		}
 
 		/// <summary>
-		/// A 0.5 s pause, then the top bar hides, then 0.8 s more before the level completes.
+		/// A 0.5 s pause, then the top bar hides, then 0.8 s more before the closing story starts; the level completes when it ends.
 		/// </summary>
 		private IEnumerator StartFinishStory()
 		{
 			yield return new WaitForSeconds(0.5f);
 			LevelPageManager.Instance.uiController.HideFirstBar();
 			yield return new WaitForSeconds(0.8f);
-			OnGameDone();
+			finishStory.enabled = true;
+			finishStory.transform.localScale = Vector3.one;
+			finishStory.StartStory();
+			finishStory.OnStoryEnd += OnGameDone;
         }
 		public void OnGameDone()
         {
