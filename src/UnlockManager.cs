@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Plugins;
 
 /// <summary>
-/// Purchases and progress, kept in PlayerPrefs: the map level (starts at 1, only moves up), the
-/// completed-level count, whether rating was used, and the bought product ids.
+/// Progress, kept in PlayerPrefs: the map level (starts at 1, only moves up), the completed-level
+/// count and whether rating was used. Bought product ids are held in memory only, as the store
+/// answers them (a purchase in this run, or Init's restore at launch).
 /// </summary>
 public class UnlockManager : MonoBehaviour
 {
@@ -17,9 +19,10 @@ public class UnlockManager : MonoBehaviour
 	const string MapLevelKey = "MapLevel";
 	const string CompleteCountKey = "LvCompleteCount";
 	const string RateKey = "Rateused";
-	const string BoughtPrefix = "Bought_";
 
 	static UnlockManager _instance;
+
+	readonly HashSet<string> bought = new HashSet<string>();
 
 	public static UnlockManager instance
 	{
@@ -120,14 +123,13 @@ public class UnlockManager : MonoBehaviour
 
 	bool IsBought(string productId)
 	{
-		return !string.IsNullOrEmpty(productId) && PlayerPrefs.GetInt(BoughtPrefix + productId, 0) == 1;
+		return !string.IsNullOrEmpty(productId) && bought.Contains(productId);
 	}
 
 	void KeepBought(string productId)
 	{
 		if (string.IsNullOrEmpty(productId)) return;
-		PlayerPrefs.SetInt(BoughtPrefix + productId, 1);
-		PlayerPrefs.Save();
+		bought.Add(productId);
 		GamePageManager.RefreshCurrentUnlocks();
 	}
 }

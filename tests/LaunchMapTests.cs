@@ -40,7 +40,6 @@ public class LaunchMapTests : Play
 		Run("load Launch\nwait 0.2");
 		Assert.Equal(new[] { prefix + "full_version", prefix + "all_content", prefix + "all_level", prefix + "no_ads" },
 			new[] { UnlockManager.full_version, UnlockManager.all_content, UnlockManager.all_level, UnlockManager.no_ads });
-		Assert.Equal(1, PlayerPrefs.GetInt("Bought_ios.all_level"));
 		Assert.False(UnlockManager.instance.GetUnlockAllLevel());
 	}
 

@@ -71,19 +71,26 @@ public class PurchaseTests : Play
 	}
 
 	[Fact]
-	public void BoughtProductsAreKeptAndRestoredOnTheNextLaunch()
+	public void TheLaunchRestoresWhatTheStoreHoldsAndTheLockOpens()
 	{
 		Run("load Launch\nwait 2.1");
-		Plugins.NativeStore.MarkPaidForTest(UnlockManager.all_level);
+		Plugins.NativeStore.MarkPaidForTest("ios.all_level");
 		Run("load Level3\nwait 0.5\ntap IapPopUp/BuyBtn");
-		Plugins.NativeStore.ClearForTest();
-		Plugins.NativeStore.MarkPaidForTest(UnlockManager.no_ads);
 		Host.Reset();
 		Scenes.Register();
-		Run("load Launch\nwait 0.2");
-		Assert.True(UnlockManager.instance.GetUnlockAllLevel());
-		Assert.True(UnlockManager.instance.GetUnlockNoAds());
-		Assert.False(UnlockManager.instance.GetUnlockAllContent());
+		Run("load Launch\nwait 2.1\nload Level3\nwait 0.5");
+		Assert.Null(Popup());
+		Assert.True(Printed("[audio] play Story/StartStory/1"));
+	}
+
+	[Fact]
+	public void ASavedPurchaseLineOpensNoLock()
+	{
+		PlayerPrefs.SetInt("Bought_all_level", 1);
+		PlayerPrefs.SetInt("Bought_ios.all_level", 1);
+		Run("load Launch\nwait 2.1\nload Level3\nwait 0.5");
+		Assert.Equal(Shop.Full_Level, Popup().shopType);
+		Assert.False(Printed("[audio] play Story/StartStory/1"));
 	}
 
 	[Fact]
