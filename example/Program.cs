@@ -4,14 +4,24 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The engine's part: registers the scenes and prefabs, loads "Launch" (or the scene named as the
-/// argument) and reads commands from the input, one a line.
+/// The engine's part: registers the scenes and prefabs, sets the platform and the Android store code
+/// from the environment (PLATFORM, STORE_CODE) as the device would report them, loads "Launch" (or
+/// the scene named as the argument) and reads commands from the input, one a line.
 /// </summary>
 public static class Program
 {
 	public static void Main(string[] args)
 	{
 		Scenes.Register();
+		string platform = Environment.GetEnvironmentVariable("PLATFORM"), storeCode = Environment.GetEnvironmentVariable("STORE_CODE");
+		if (!string.IsNullOrEmpty(platform))
+		{
+			Application.platform = Enum.Parse<RuntimePlatform>(platform);
+		}
+		if (!string.IsNullOrEmpty(storeCode))
+		{
+			Host.JavaStatics["platformCode"] = int.Parse(storeCode);
+		}
 		Host.LoadScene(args.Length > 0 ? args[0] : "Launch");
 		Host.Frame();
 		string line;

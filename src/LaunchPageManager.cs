@@ -43,9 +43,6 @@ public class LaunchPageManager : MonoBehaviour
 		UnlockManager.all_level = ios_all_level.Trim();
 		UnlockManager.no_ads = ios_no_ads.Trim();
 
-		// Init runs while the iOS IDs are set, before the Android branch replaces them.
-		UnlockManager.instance.Init();
-
 		if (Application.platform == RuntimePlatform.Android)
 		{
 			int ac_storeCode = AndroidHelper.getIapManagerAndroidObject().GetStatic<int>("platformCode");
@@ -67,6 +64,8 @@ public class LaunchPageManager : MonoBehaviour
 				UnlockManager.no_ads = amazon_no_ads.Trim();
 			}
 		}
+
+		UnlockManager.instance.Init();
 
 		yield return new WaitForSeconds(0.12f);
 		// The stored "audio" flag is an int, so the listener volume is only ever 0 or 1; it

@@ -31,24 +31,23 @@ public class LaunchMapTests : Play
 	[Theory]
 	[InlineData(32, "gp.")]
 	[InlineData(7, "amazon.")]
-	public void AndroidTakesItsStoreIdsAfterInit(int storeCode, string prefix)
+	public void AndroidRestoresItsOwnStoresIdsAndTheLockOpens(int storeCode, string prefix)
 	{
 		Application.platform = RuntimePlatform.Android;
 		Host.JavaStatics["platformCode"] = storeCode;
-		Plugins.NativeStore.MarkPaidForTest("ios.all_level");
 		Plugins.NativeStore.MarkPaidForTest(prefix + "all_level");
-		Run("load Launch\nwait 0.2");
-		Assert.Equal(new[] { prefix + "full_version", prefix + "all_content", prefix + "all_level", prefix + "no_ads" },
-			new[] { UnlockManager.full_version, UnlockManager.all_content, UnlockManager.all_level, UnlockManager.no_ads });
-		Assert.False(UnlockManager.instance.GetUnlockAllLevel());
+		Run("load Launch\nwait 2.1\nload Level3\nwait 0.5");
+		Assert.Null(Find("IapPopUp"));
+		Assert.True(Printed("[audio] play Story/StartStory/1"));
 	}
 
 	[Fact]
 	public void SavedAudioOffMutesTheListener()
 	{
 		PlayerPrefs.SetInt("audio", 0);
-		Run("load Launch\nwait 0.2");
+		Run("load Launch\nwait 2.1\nload Level1\nwait 0.5");
 		Assert.Equal(0f, AudioListener.volume);
+		Assert.DoesNotContain(Host.Printed, line => line.StartsWith("[audio]"));
 	}
 
 	[Fact]

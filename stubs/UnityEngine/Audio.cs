@@ -15,7 +15,7 @@ namespace UnityEngine
         public static AudioClip Create(string name, float lengthSeconds) => new AudioClip { name = name, m_Length = lengthSeconds };
     }
 
-    /// <summary>Prints "[audio] play NAME" when it starts sounding (after any delay) and "[audio] stop NAME" when stopped while sounding
+    /// <summary>While AudioListener.volume is above 0, prints "[audio] play NAME" when it starts sounding (after any delay) and "[audio] stop NAME" when stopped while sounding
     /// (Stop, a new Play, disabling, deactivating or destroying). A non-looping source ends by itself, silently, after clip.length.</summary>
     public class AudioSource : Behaviour
     {
@@ -48,7 +48,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            if (sounding) Host.Print("[audio] stop " + playingClip.name);
+            if (sounding && AudioListener.volume > 0f) Host.Print("[audio] stop " + playingClip.name);
             playing = false;
             sounding = false;
         }
@@ -57,7 +57,7 @@ namespace UnityEngine
         {
             sounding = true;
             endAt = startAt + playingClip.length;
-            Host.Print("[audio] play " + playingClip.name);
+            if (AudioListener.volume > 0f) Host.Print("[audio] play " + playingClip.name);
         }
 
         internal void Tick()
