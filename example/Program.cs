@@ -77,7 +77,7 @@ public static class Program
 
 	static GameObject Find(string nameOrPath)
 	{
-		GameObject go = Host.Find(nameOrPath);
+		GameObject go = GameObject.Find(nameOrPath) ?? Host.Find(nameOrPath);
 		if (go == null)
 		{
 			throw new InvalidOperationException("no object " + nameOrPath);

@@ -30,8 +30,7 @@ public class Level3Tests : Play
 		Run("tap ClickPanel\nwait 1.8");
 		for (int i = 0; i < 5; i++)
 		{
-			Host.Touch(Find("Player"), Dots[0].gameObject);
-			Run("wait 1.5\ntap ClickPanel");
+			Run("touch Player Dot(Clone)\nwait 1.5\ntap ClickPanel");
 		}
 	}
 
@@ -39,6 +38,8 @@ public class Level3Tests : Play
 	public void PlaysThroughBehindTheLockToThePresent()
 	{
 		StartPaid();
+		Run("tap ClickPanel\ntouch Player Rock2\nwait 0.7\ntap RestartBtn\nwait 0.8");
+		Assert.True(Printed("[audio] play Sounds/LV3/game_failed"));
 		PickAllDots();
 		Run("wait 7");
 		Assert.True(Printed("[audio] play Story/FinishStory/1"));
