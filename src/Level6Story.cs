@@ -135,6 +135,7 @@ public class Level6Story : LevelStoryBase
                     {
                         btnNextSkip.SetActive(false);
 
+                        StopAllCoroutines();
                         OnSkipNext();
 
                         StartCoroutine(DelayCall(1, () => 

@@ -102,14 +102,16 @@ public class FinaleTests : Play
 	public void SkipNextEndsTheStoryOnceAndStopsTheSoundASecondLater()
 	{
 		Unlock();
-		Run("wait 5\ntap Next\nwait 3\ntap SkipNextBtn\ntap SkipNextBtn\nwait 0.9");
+		Run("wait 5\ntap Next\nwait 3\ntap SkipNextBtn");
+		int skip = Host.Printed.Count;
+		Run("tap SkipNextBtn\nwait 0.9");
 		Assert.Equal(1, Count("[input] tap SkipNextBtn blocked"));
 		Assert.False(Printed("[audio] stop Sounds/LV6/type"));
 		Run("wait 0.2");
 		Assert.True(Printed("[audio] stop Sounds/LV6/type"));
 		Run("wait 2.5");
 		Assert.True(Printed("[scene] MapPage"));
-		Assert.False(Printed("[audio] play Sounds/LV6/next5"));
+		Assert.DoesNotContain(Host.Printed.Skip(skip), line => line.StartsWith("[audio] play Sounds/LV6/"));
 		Assert.Equal(1, UnlockManager.instance.GetLvCompleteCount());
 	}
 }
