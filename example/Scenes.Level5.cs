@@ -133,9 +133,12 @@ public static partial class Scenes
 			}
 			Build.Button("DoneBtn", p.transform, p.OnDoneClick, 0, -300);
 		})));
+		// The water clip runs 2 s, so the spoon's stop at 4.8 s cuts it 1.8 s in.
+		Host.ClipLengths["Sounds/LV5/water"] = 2;
 		Host.RegisterPrefab("PerfumeMakePopup", () => UiScaled(Popup<PerfumeMakePopup>("PerfumeMakePopup", p =>
 		{
 			p.crock = Build.Node("Crock", p.transform, 0, -50).AddComponent<Armature>();
+			p.crock.animationLengths["5spoon2"] = 5;
 			p.crockPos = p.crock.transform;
 			var crock = Build.Collider(p.crock.gameObject);
 			p.magicWater1 = Inactive(Build.Node("MagicWater", p.crock.transform));

@@ -1,3 +1,4 @@
+using System.Linq;
 using Bone2D;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,7 +10,7 @@ using Xunit;
 public class Level5Tests : Play
 {
 	const string Letter = "tap LetterIcon\nwait 0.5\ndrag Stamp Letter\ndrag Seal Letter\ndrag Flower Letter\ntap DoneBtn\nwait 2.5\ndrag Pen LetterSet\nwait 9";
-	const string Pour = "drag Perfume1 Crock\nwait 4\ndrag Perfume2 Crock\nwait 4\ndrag Perfume3 Crock\nwait 4\ndrag Spoon Crock\nwait 4";
+	const string Pour = "drag Perfume1 Crock\nwait 4\ndrag Perfume2 Crock\nwait 4\ndrag Perfume3 Crock\nwait 4\ndrag Spoon Crock\nwait 8";
 	const string Spray = "drag PerfumeSpray PerfumeSet\nwait 5\ntap LetterBtn\nwait 3";
 	const string Rope = "drag Rope Scroll\nwait 1\ntap RopeEnd1/Collider\ntap RopeEnd2/Collider\nwait 3\ntap Bands2\ntap CloseBtn\nwait 5";
 	const string Bottle = "tap BottleIcon\nwait 1.5\ntap Cork\nwait 1.5\ndrag ScrollTool Neck\nwait 4";
@@ -96,7 +97,11 @@ public class Level5Tests : Play
 		}
 		Assert.Equal("Show2", Find("Show1").GetComponent<Image>().sprite.name);
 		Assert.True(Printed("[audio] play Sounds/LV5/water") && Find("PerfumeMask").activeSelf);
-		Run("drag Spoon Crock\nwait 4");
+		int spoonAt = Host.Printed.Count;
+		Run("drag Spoon Crock\nwait 6.2");
+		Assert.Equal(new[] { "[audio] play Sounds/LV5/water", "[audio] stop Sounds/LV5/water" }, Host.Printed.Skip(spoonAt).Where(line => line.EndsWith("LV5/water")));
+		Assert.NotNull(Find("PerfumeMakePopup"));
+		Run("wait 2");
 		Assert.Null(Find("PerfumeMakePopup"));
 		Assert.True(Find("PerfumeSpray/Filled").activeSelf);
 		Assert.False(Find("PerfumeIcon").GetComponent<UIToolCompleteCheck>().touchEnable);

@@ -1,5 +1,6 @@
-// Stand-in for the Bone2D skeletal animation runtime: Armature (plays an animation by name or index and calls back one second later), Slot, DisplaySpriteFrames.
+// Stand-in for the Bone2D skeletal animation runtime: Armature (plays an animation by name or index and calls back when it ends: its length from the armature's data, else one second), Slot, DisplaySpriteFrames.
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -9,12 +10,15 @@ namespace Bone2D
 	{
 		public Color color = Color.white;
 
+		/// <summary>The armature's data: each animation's length in seconds, by name; one not named lasts one second.</summary>
+		public Dictionary<string, float> animationLengths = new Dictionary<string, float>();
+
 		/// <summary>The animation playing now: its name, or its index as text.</summary>
 		public string animationName { get; private set; }
 
 		Coroutine pending;
 
-		/// <summary>Plays `name`; onComplete runs one second later unless another animation is played first.
+		/// <summary>Plays `name`; onComplete runs when it ends unless another animation is played first.
 		/// playTimes is accepted and not used.</summary>
 		public void PlayAnimation(string name, UnityAction onComplete = null, int playTimes = 0)
 		{
@@ -36,7 +40,7 @@ namespace Bone2D
 
 		IEnumerator CallLater(UnityAction onComplete)
 		{
-			yield return new WaitForSeconds(1f);
+			yield return new WaitForSeconds(animationLengths.TryGetValue(animationName, out float length) ? length : 1f);
 			pending = null;
 			onComplete();
 		}
