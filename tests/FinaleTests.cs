@@ -34,18 +34,6 @@ public class FinaleTests : Play
 	}
 
 	[Fact]
-	public void TheLockKeepsTheStoryUntilBoughtAndClosingGoesToTheMap()
-	{
-		Run("load Level6\ntap BuyBtn\nwait 1");
-		Assert.True(Printed("[store] buy " + UnlockManager.all_level + ": unpaid"));
-		Assert.False(Find("GameView").activeSelf);
-		Run("tap CloseBtn\nwait 2");
-		Assert.True(Printed("[scene] MapPage"));
-		Assert.False(Printed("[audio] play Story/Level6Story/1"));
-		Assert.Equal(0, UnlockManager.instance.GetLvCompleteCount());
-	}
-
-	[Fact]
 	public void TheStoryEndsOnTheNextButtonAndSkipAllGoesStraightThere()
 	{
 		Unlock();

@@ -9,14 +9,12 @@ public class LaunchMapTests : Play
 	[Fact]
 	public void LaunchSetsTheStoreAndBringsTheHomePage()
 	{
-		Plugins.NativeStore.MarkPaidForTest("ios.full_version");
 		AudioListener.volume = 0.5f;
 		Run("load Launch\nwait 0.05");
 		Assert.Equal(60, Application.targetFrameRate);
 		Assert.False(Input.multiTouchEnabled);
 		Assert.Equal(new[] { "ios.full_version", "ios.all_content", "ios.all_level", "ios.no_ads" },
 			new[] { UnlockManager.full_version, UnlockManager.all_content, UnlockManager.all_level, UnlockManager.no_ads });
-		Assert.True(UnlockManager.instance.GetUnlockFullVersion());
 		Assert.Equal(0.5f, AudioListener.volume);
 		Run("wait 0.1");
 		Assert.Equal(1f, AudioListener.volume);

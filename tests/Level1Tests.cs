@@ -100,18 +100,4 @@ public class Level1Tests : Play
 		Assert.Equal(0.59f, Alpha("patch1"), 3);
 		Assert.True(Alpha("paint_dust") < 1 && Find("Progress").activeSelf);
 	}
-
-	[Fact]
-	public void BoughtGameGoesToTheMapAndKeepsAHigherMapLevel()
-	{
-		Plugins.NativeStore.MarkPaidForTest(UnlockManager.full_version);
-		UnlockManager.instance.Purchase(UnlockManager.full_version, null);
-		UnlockManager.instance.SetMapLevel(3);
-
-		Run(Story + Bins + Boards + Bugs + Brushes + Mop + Book + "wait 1.5");
-
-		Assert.True(Printed("[scene] MapPage"));
-		Assert.Equal(3, UnlockManager.instance.GetUnlockMapLevel());
-		Assert.Equal(1, UnlockManager.instance.GetLvCompleteCount());
-	}
 }

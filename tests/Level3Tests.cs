@@ -50,17 +50,6 @@ public class Level3Tests : Play
 	}
 
 	[Fact]
-	public void TheLockAsksTheStoreAndClosingGoesToTheMap()
-	{
-		Run("load Level3\nwait 0.5\ntap IapPopUp/BuyBtn");
-		Assert.True(Printed("[store] buy " + UnlockManager.all_level + ": unpaid"));
-		Assert.True(Find("IapPopUp").activeSelf);
-		Assert.False(Printed("[audio] play Story/StartStory/1"));
-		Run("tap IapPopUp/CloseBtn\nwait 1.5");
-		Assert.True(Printed("[scene] MapPage"));
-	}
-
-	[Fact]
 	public void TheOpeningStoryPlaysThenTheGameShows()
 	{
 		Run("load Level3");
@@ -98,9 +87,11 @@ public class Level3Tests : Play
 		Run("wait 1.5\ntap ClickPanel");
 		Host.Touch(Find("Player"), Dots[0].gameObject);
 		Run("wait 1.2");
-		Assert.True(first.parent == View.stageCache || first.localPosition.x > 7);
-		Assert.Equal(3, Stages.Length);
-		Assert.All(Stages, s => Assert.InRange(s.localPosition.x, -8, 16));
+		Assert.Same(View.stageCache, first.parent);
+		float[] row = Stages.Select(s => s.localPosition.x).OrderBy(x => x).ToArray();
+		Assert.Equal(3, row.Length);
+		Assert.Equal(7.68f, row[1] - row[0], 3);
+		Assert.Equal(7.68f, row[2] - row[1], 3);
 	}
 
 	[Fact]

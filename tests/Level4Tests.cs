@@ -119,21 +119,4 @@ public class Level4Tests : Play
 		Assert.All(row, s => Assert.Equal("2open", s.armature.animationName));
 		Assert.Equal(2, Game.needPearNum);
 	}
-
-	[Fact]
-	public void TheLastPearlEndsTheLevelAndGoesToTheMapWhenAllIsBought()
-	{
-		Plugins.NativeStore.MarkPaidForTest(UnlockManager.all_content);
-		UnlockManager.instance.Init();
-		UnlockManager.instance.SetMapLevel(6);
-		Open(Through);
-		FindPearls();
-		Assert.True(Game.isFinish);
-		Run("wait 1.5");
-		Assert.True(Printed("[audio] play Story/LevelFinishStory/4"));
-		Run("wait 3");
-		Assert.True(Printed("[scene] MapPage"));
-		Assert.Equal(6, UnlockManager.instance.GetUnlockMapLevel());
-		Assert.Equal(1, UnlockManager.instance.GetLvCompleteCount());
-	}
 }

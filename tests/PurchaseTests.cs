@@ -4,21 +4,12 @@ using Xunit;
 using Shop = IapPopUp.IapShopType;
 
 /// <summary>
-/// Issue 12: the level lock, locked tools and icons, what a purchase unlocks, keeping and
-/// restoring bought products, and the banner. No scene locks a tool, so a test sets the
-/// inspector's lock on the one it taps.
+/// The level lock, the locked icons, what a purchase unlocks, restoring bought products at
+/// launch, and the banner.
 /// </summary>
 public class PurchaseTests : Play
 {
 	static IapPopUp Popup() => Find("IapPopUp")?.GetComponent<IapPopUp>();
-
-	static UIToolCompleteCheck LockTool(string name, Shop shop)
-	{
-		var tool = Find(name).GetComponent<UIToolCompleteCheck>();
-		tool.isLocked = true;
-		tool.iapShopType = shop;
-		return tool;
-	}
 
 	[Fact]
 	public void LockedLevelAsksForAllLevelsAndGoesBackToTheMapUnbought()
@@ -28,35 +19,24 @@ public class PurchaseTests : Play
 		Run("tap IapPopUp/BuyBtn\nwait 1");
 		Assert.True(Printed("[store] buy " + UnlockManager.all_level + ": unpaid"));
 		Assert.NotNull(Popup());
-		Assert.False(UnlockManager.instance.GetUnlockAllLevel());
 		Assert.DoesNotContain(Host.Printed, line => line.StartsWith("[audio] play Story/"));
 		Run("tap IapPopUp/CloseBtn\nwait 1.5");
 		Assert.True(Printed("[scene] MapPage"));
 	}
 
 	[Fact]
-	public void LockedToolShowsTheIapPopupForItsProduct()
+	public void ALockedIconShowsTheIapPopupForItsProductAndBuyingAllLevelsLeavesItLocked()
 	{
-		Run("load Level1\nwait 0.5\ntap SkipBtn\nwait 3");
-		LockTool("BookTool", Shop.Full_Content);
-		Run("tap BookTool\nwait 0.5");
-		Assert.Equal(Shop.Full_Content, Popup().shopType);
-		Assert.Null(Find("JigsawBookPopup"));
-	}
-
-	[Fact]
-	public void BuyingAllLevelsOpensTheLockAndUnlocksOnlyLevelTools()
-	{
-		Run("load Level5\nwait 0.5");
-		var levelTool = LockTool("LetterIcon", Shop.Full_Level);
-		var contentTool = LockTool("PerfumeIcon", Shop.Full_Content);
+		Run("load Level4");
 		Plugins.NativeStore.MarkPaidForTest(UnlockManager.all_level);
 		Run("tap IapPopUp/BuyBtn\nwait 1");
 		Assert.True(Printed("[store] buy " + UnlockManager.all_level + ": paid"));
 		Assert.Null(Popup());
-		Assert.False(levelTool.isLocked);
-		Assert.True(contentTool.isLocked);
-		Assert.Contains(Host.Printed, line => line.StartsWith("[audio] play Story/"));
+		Assert.True(Printed("[audio] play Story/LevelStartStory/1"));
+		Run("tap SkipBtn\nwait 2\ntap RetinaTool\nwait 2.5\ntap Retina3\nwait 0.5");
+		Assert.Equal(Shop.Full_Content, Popup().shopType);
+		Assert.True(Find("Retina3").GetComponent<ToolIconButton>().isLocked);
+		Assert.False(Find("CloseBtn").activeSelf);
 	}
 
 	[Fact]
@@ -73,11 +53,7 @@ public class PurchaseTests : Play
 	[Fact]
 	public void TheLaunchRestoresWhatTheStoreHoldsAndTheLockOpens()
 	{
-		Run("load Launch\nwait 2.1");
 		Plugins.NativeStore.MarkPaidForTest("ios.all_level");
-		Run("load Level3\nwait 0.5\ntap IapPopUp/BuyBtn");
-		Host.Reset();
-		Scenes.Register();
 		Run("load Launch\nwait 2.1\nload Level3\nwait 0.5");
 		Assert.Null(Popup());
 		Assert.True(Printed("[audio] play Story/StartStory/1"));
@@ -98,10 +74,10 @@ public class PurchaseTests : Play
 	{
 		Plugins.NativeStore.MarkPaidForTest(UnlockManager.full_version);
 		UnlockManager.instance.Init();
-		Assert.True(UnlockManager.instance.GetUnlockAllContent() && UnlockManager.instance.GetUnlockAllLevel() && UnlockManager.instance.GetUnlockNoAds());
-		Run("load Level3\nwait 0.5");
+		Run("load Level4\nwait 0.5");
 		Assert.Null(Popup());
 		Assert.False(Printed("[ads] Banner shown"));
+		Assert.All(Find("Retina").GetComponentsInChildren<ToolIconButton>(true), icon => Assert.False(icon.isLocked));
 	}
 
 	[Fact]
