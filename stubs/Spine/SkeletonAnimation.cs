@@ -1,5 +1,4 @@
-// Stand-in for the Spine runtime (Spine, Spine.Unity): SkeletonAnimation whose AnimationState.SetAnimation returns a TrackEntry that completes one second later unless it loops.
-using System.Collections;
+// Stand-in for the Spine runtime (Spine, Spine.Unity): SkeletonAnimation whose AnimationState.SetAnimation records the animation set on a track and returns its TrackEntry.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,34 +7,19 @@ namespace Spine
 	/// <summary>One animation set on a track.</summary>
 	public class TrackEntry
 	{
-		internal TrackEntry(int trackIndex, string animationName, bool loop)
+		internal TrackEntry(string animationName)
 		{
-			TrackIndex = trackIndex;
 			AnimationName = animationName;
-			Loop = loop;
 		}
 
-		public int TrackIndex { get; }
 		public string AnimationName { get; }
-		public bool Loop { get; }
-
-		/// <summary>Raised when the (non-looping) animation has played, one second after it was set.</summary>
-		public event AnimationState.TrackEntryDelegate Complete;
-
-		internal void RaiseComplete() => Complete?.Invoke(this);
 	}
 
-	/// <summary>The tracks of one skeleton. A new animation on a track replaces the old one, whose Complete then never comes.</summary>
+	/// <summary>The tracks of one skeleton. A new animation on a track replaces the old one.</summary>
 	public class AnimationState
 	{
-		public delegate void TrackEntryDelegate(TrackEntry trackEntry);
-
-		/// <summary>Raised for every entry of this state that completes.</summary>
-		public event TrackEntryDelegate Complete;
-
 		internal readonly MonoBehaviour owner;
 		readonly Dictionary<int, TrackEntry> current = new Dictionary<int, TrackEntry>();
-		readonly Dictionary<int, Coroutine> timers = new Dictionary<int, Coroutine>();
 
 		internal AnimationState(MonoBehaviour owner)
 		{
@@ -44,22 +28,12 @@ namespace Spine
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			if (timers.TryGetValue(trackIndex, out Coroutine old) && old != null) owner.StopCoroutine(old);
-			var entry = new TrackEntry(trackIndex, animationName, loop);
+			var entry = new TrackEntry(animationName);
 			current[trackIndex] = entry;
-			timers[trackIndex] = !loop && owner.gameObject.activeInHierarchy ? owner.StartCoroutine(CompleteLater(entry)) : null;
 			return entry;
 		}
 
 		public TrackEntry GetCurrent(int trackIndex) => current.TryGetValue(trackIndex, out TrackEntry e) ? e : null;
-
-		IEnumerator CompleteLater(TrackEntry entry)
-		{
-			yield return new WaitForSeconds(1f);
-			timers[entry.TrackIndex] = null;
-			entry.RaiseComplete();
-			Complete?.Invoke(entry);
-		}
 	}
 }
 
