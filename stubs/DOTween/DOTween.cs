@@ -62,18 +62,6 @@ namespace DG.Tweening
 			return n;
 		}
 
-		public static int KillAll(bool complete = false)
-		{
-			int n = 0;
-			foreach (var t in active.ToArray())
-			{
-				if (t.killed || t.parent != null) continue;
-				t.KillNow(complete);
-				n++;
-			}
-			return n;
-		}
-
 		internal static Tweener Make(object target, float duration, Func<bool, Action<float>> setup)
 		{
 			var t = new Tweener(target, duration, setup);

@@ -10,7 +10,6 @@ namespace DG.Tweening
 	{
 		public float duration = 1f;
 		public List<Vector3> wps = new List<Vector3>();
-		public Ease easeType = Ease.Linear;
 
 		public void DOPlay()
 		{
@@ -18,12 +17,12 @@ namespace DG.Tweening
 			DOTween.Make(this, duration, rel =>
 			{
 				var points = new List<Vector3> { transform.position };
-				foreach (Vector3 w in wps) points.Add(rel ? points[0] + w : w);
+				foreach (Vector3 w in wps) points.Add(w);
 				var lengths = new float[points.Count];
 				for (int i = 1; i < points.Count; i++) lengths[i] = lengths[i - 1] + Vector3.Distance(points[i - 1], points[i]);
 				float total = lengths[points.Count - 1];
 				return f => transform.position = PointAt(points, lengths, total * Mathf.Clamp01(f));
-			}).SetEase(easeType);
+			}).SetEase(Ease.Linear);
 		}
 
 		static Vector3 PointAt(List<Vector3> points, float[] lengths, float distance)

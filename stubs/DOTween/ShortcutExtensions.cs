@@ -25,9 +25,6 @@ namespace DG.Tweening
 		public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration) =>
 			Num(t, duration, () => t.localPosition.x, v => { Vector3 p = t.localPosition; p.x = v; t.localPosition = p; }, endValue);
 
-		public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration) =>
-			Num(t, duration, () => t.localPosition.y, v => { Vector3 p = t.localPosition; p.y = v; t.localPosition = p; }, endValue);
-
 		/// <summary>Moves the local position to endValue along numJumps arcs of height jumpPower.</summary>
 		public static Sequence DOLocalJump(this Transform t, Vector3 endValue, float jumpPower, int numJumps, float duration)
 		{
@@ -55,22 +52,16 @@ namespace DG.Tweening
 		public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
 			Vec(t, duration, () => t.localScale, v => t.localScale = v, endValue);
 
-		public static Tweener DOScale(this Transform t, float endValue, float duration) =>
-			Vec(t, duration, () => t.localScale, v => t.localScale = v, new Vector3(endValue, endValue, endValue));
-
 		/// <summary>Fast takes the shortest way to the end angles; LocalAxisAdd adds endValue to the local angles.</summary>
 		public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
 			mode == RotateMode.LocalAxisAdd
 				? Rot(t, duration, () => t.localEulerAngles, v => t.localEulerAngles = v, endValue, mode)
 				: Rot(t, duration, () => t.eulerAngles, v => t.eulerAngles = v, endValue, mode);
 
-		public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-			Rot(t, duration, () => t.localEulerAngles, v => t.localEulerAngles = v, endValue, mode);
+		public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration) =>
+			Rot(t, duration, () => t.localEulerAngles, v => t.localEulerAngles = v, endValue, RotateMode.Fast);
 
 		// RectTransform
-
-		public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration) =>
-			Vec(t, duration, () => (Vector3)t.anchoredPosition, v => t.anchoredPosition = v, endValue);
 
 		public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration) =>
 			Num(t, duration, () => t.anchoredPosition.x, v => { Vector2 p = t.anchoredPosition; p.x = v; t.anchoredPosition = p; }, endValue);

@@ -31,13 +31,6 @@ namespace DG.Tweening
 		internal float position;
 		int loopsDone;
 
-		/// <summary>The object the tween was made on (null for sequences and DOTween.ToAlpha).</summary>
-		public object Target => target;
-
-		public bool IsActive() => !killed;
-
-		public bool IsComplete() => completed;
-
 		/// <summary>Length of one loop, without the delay.</summary>
 		internal abstract float Duration { get; }
 
