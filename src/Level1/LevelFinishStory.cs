@@ -21,11 +21,6 @@ namespace Level1
         int index = 0;
         #endregion
 
-        protected override void Start()
-        {
-            base.Start();
-        }
-
         public override void StartStory()
         {
             base.StartStory();
@@ -74,26 +69,6 @@ namespace Level1
                     lv1.transform.localPosition = cachePos;
                     break;
             }
-        }
-        public void ContinueDialogue()
-        {
-            StartCoroutine(StartDialogue());
-        }
-        public override void Skip()
-        {
-            base.Skip();
-        }
-        /// <summary>
-        /// 跳过对白
-        /// </summary>
-        public override void SkipAll()
-        {
-            base.SkipAll();
-        }
-
-        protected override void OnStoryFinish()
-        {
-            base.OnStoryFinish();
         }
     }
 }

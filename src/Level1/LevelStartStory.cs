@@ -14,11 +14,6 @@ namespace Level1 {
 
 		int index = 0;
 
-		protected override void Start()
-		{
-			base.Start();
-		}
-
 		public override void StartStory()
 		{
 			base.StartStory();
@@ -68,21 +63,6 @@ namespace Level1 {
 					PlayStory(lv1);
 					break;
 			}
-		}
-
-		public void ContinueDialogue()
-		{
-			StartCoroutine(StartDialogue());
-		}
-
-		public override void Skip()
-		{
-			base.Skip();
-		}
-
-		public override void SkipAll()
-		{
-			base.SkipAll();
 		}
 
 		protected override void OnStoryFinish()

@@ -41,11 +41,6 @@ namespace Level4
             };
         }
 
-        protected override void PreLoadComplete()
-        {
-            base.PreLoadComplete();
-        }
-
         private void ShowMainArmature()
         {
             gaming.localScale = Vector3.one;

@@ -22,11 +22,6 @@ namespace Level5
         int index = 0;
         #endregion
 
-        protected override void Start()
-        {
-            base.Start();
-        }
-
         public override void StartStory()
         {
             base.StartStory();
@@ -75,26 +70,6 @@ namespace Level5
                     lv5.transform.localPosition = cachePos;
                     break;
             }
-        }
-        public void ContinueDialogue()
-        {
-            StartCoroutine(StartDialogue());
-        }
-        public override void Skip()
-        {
-            base.Skip();
-        }
-        /// <summary>
-        /// 跳过对白
-        /// </summary>
-        public override void SkipAll()
-        {
-            base.SkipAll();
-        }
-
-        protected override void OnStoryFinish()
-        {
-            base.OnStoryFinish();
         }
     }
 }
