@@ -12,8 +12,6 @@ namespace Level4
     /// </summary>
     public class GameViewController : BaseView
     {
-        [Header("是否按顺序使用工具")] public bool useToolInOrder;
-
         [Space] public LevelStartStory startStory;
         public LevelFinishStory finishStory;
         public Transform gaming;
@@ -75,8 +73,8 @@ namespace Level4
 
         /// <summary>
         /// Shared finish for every tool: disables dragging, plays the reward effects, then after
-        /// 1.8 s marks the tool complete and either starts the closing story or unlocks the next
-        /// tool. The Image raycasts are off for the 1.8 s.
+        /// 1.8 s marks the tool complete and starts the closing story when all are done. The Image
+        /// raycasts are off for the 1.8 s.
         /// </summary>
         private void SetToolDone(GameObject t)
         {
@@ -113,8 +111,7 @@ namespace Level4
                     graphic.raycastTarget = true;
                 }
 
-                // Done tools are counted from scratch; when all are done the level ends. Otherwise,
-                // in ordered mode, the count is the index of the next tool.
+                // Done tools are counted from scratch; when all are done the level ends.
                 int completeCount = 0;
                 foreach (var tool in tools)
                 {
@@ -123,10 +120,6 @@ namespace Level4
                 if (completeCount == tools.Length)
                 {
                     StartCoroutine(StartFinishStory());
-                }
-                else if (useToolInOrder)
-                {
-                    tools[completeCount].SetTouchEnable(true);
                 }
             }));
         }
