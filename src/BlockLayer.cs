@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// A full-screen layer that stops taps. Shows nest: the layer stays up until every Show has had
@@ -53,17 +52,6 @@ public static class BlockLayer
 	{
 		GameObject go = Object.Instantiate(Resources.Load<GameObject>(prefab));
 		go.name = prefab;
-		if (go.GetComponentInChildren<Graphic>(true) == null)
-		{
-			// A prefab with no image of its own gets a full-screen one.
-			RectTransform rect = go.GetComponent<RectTransform>();
-			if (rect == null) rect = go.AddComponent<RectTransform>();
-			rect.anchorMin = Vector2.zero;
-			rect.anchorMax = Vector2.one;
-			Image image = go.AddComponent<Image>();
-			image.color = new Color(0f, 0f, 0f, 0f);
-			image.raycastTarget = true;
-		}
 		go.AddComponent<Delay>();
 		return go;
 	}

@@ -13,7 +13,7 @@ public class CollisionTriggerTool : MonoBehaviour
 	public Collider2D currentCollider;
 
 	/// <summary>
-	/// The tool's drag; found on this object (or below it) when not set.
+	/// The tool's drag; found on this object when not set.
 	/// </summary>
 	public SpriteDrag drager;
 
@@ -27,10 +27,6 @@ public class CollisionTriggerTool : MonoBehaviour
 		if (drager == null)
 		{
 			drager = GetComponent<SpriteDrag>();
-		}
-		if (drager == null)
-		{
-			drager = GetComponentInChildren<SpriteDrag>(true);
 		}
 	}
 

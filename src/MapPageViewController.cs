@@ -19,8 +19,7 @@ public class MapPageViewController : MonoBehaviour
 	private bool m_Loading;
 
 	/// <summary>
-	/// The level number at the end of the node's name ("Level4" gives 4), else its place in the
-	/// list plus one.
+	/// The level number at the end of the node's name ("Level4" gives 4).
 	/// </summary>
 	private int LevelNumber(int index)
 	{
@@ -30,7 +29,7 @@ public class MapPageViewController : MonoBehaviour
 		{
 			start--;
 		}
-		return start < name.Length ? int.Parse(name.Substring(start)) : index + 1;
+		return int.Parse(name.Substring(start));
 	}
 
 	public bool IsReached(int index)
