@@ -2,7 +2,7 @@ using UnityEngine;
 using Plugins;
 
 /// <summary>
-/// Hands the ad network the ads the game asks for; nothing is shown once ads are bought off.
+/// Hands the ad network the ads the game asks for; callers ask only while ads are not bought off.
 /// </summary>
 public class AdsManager : MonoBehaviour
 {
@@ -24,10 +24,6 @@ public class AdsManager : MonoBehaviour
 
 	public void ShowAds(AdType type)
 	{
-		if (PluginManager.Instance.IsAdRemovedByIAP)
-		{
-			return;
-		}
 		switch (type)
 		{
 			case AdType.Banner:

@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// A tool-bar item that may be locked behind a purchase of its shop type. A tap on a locked tool
-/// shows the IAP popup for that type; the purchase (or an earlier one) unlocks it. The child
-/// "Lock", when present, shows while it is locked.
+/// shows the IAP popup for that type; the purchase unlocks it (an earlier one, the page at its
+/// start). The child "Lock", when present, shows while it is locked.
 /// </summary>
 public class BaseTool : MonoBehaviour, IPointerClickHandler
 {
@@ -19,14 +19,6 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
 		if (lockMark != null)
 		{
 			lockMark.gameObject.SetActive(isLocked);
-		}
-	}
-
-	protected virtual void Start()
-	{
-		if (isLocked && IapPopUp.IsBought(iapShopType))
-		{
-			Unlock(false);
 		}
 	}
 

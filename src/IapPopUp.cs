@@ -52,21 +52,6 @@ public class IapPopUp : BasePopUp
 		}
 	}
 
-	/// <summary>
-	/// Whether what the shop type sells is already owned (the full version includes the rest).
-	/// </summary>
-	public static bool IsBought(IapShopType type)
-	{
-		UnlockManager unlock = UnlockManager.instance;
-		switch (type)
-		{
-			case IapShopType.Full_Version: return unlock.GetUnlockFullVersion();
-			case IapShopType.Full_Content: return unlock.GetUnlockAllContent();
-			case IapShopType.Full_Level: return unlock.GetUnlockAllLevel();
-			default: return unlock.GetUnlockNoAds();
-		}
-	}
-
 	public void OnBuyClick()
 	{
 		if (IsClosing || m_Buying)

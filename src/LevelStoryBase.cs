@@ -37,12 +37,10 @@ public class LevelStoryBase : MonoBehaviour
 
 	protected virtual void Start()
 	{
-		FindParts();
 	}
 
 	public virtual void StartStory()
 	{
-		FindParts();
 		step = 0;
 		stepPlaying = false;
 		running = true;
