@@ -13,9 +13,6 @@ public class BottomText : MonoBehaviour
 	/// <summary>Raised when the child button "NextBtn" is clicked.</summary>
 	public event Action OnNextClick;
 
-	/// <summary>The side of the step shown last.</summary>
-	public DD side { get; private set; }
-
 	bool wired;
 
 	void Awake()
@@ -31,7 +28,6 @@ public class BottomText : MonoBehaviour
 	/// <summary>Shows the bar; of the children named after the sides, only the given one is active.</summary>
 	public void ShowText(DD side)
 	{
-		this.side = side;
 		gameObject.SetActive(true);
 		Wire();
 		foreach (DD d in Enum.GetValues(typeof(DD)))

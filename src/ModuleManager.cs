@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps which module (page) the player is in, and shows the banner on entering when asked.
+/// Shows the banner on entering a module (page) when asked.
 /// </summary>
 public class ModuleManager : MonoBehaviour
 {
@@ -21,12 +21,8 @@ public class ModuleManager : MonoBehaviour
 		}
 	}
 
-	/// <summary>The module entered last.</summary>
-	public string currentModule { get; private set; }
-
 	public void EnterModule(string moduleName, bool showAds)
 	{
-		currentModule = moduleName;
 		if (showAds)
 		{
 			AdsManager.Instance.ShowAds(AdType.Banner);

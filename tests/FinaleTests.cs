@@ -39,7 +39,6 @@ public class FinaleTests : Play
 		Unlock();
 		Run("wait 1.5");
 		Assert.True(Printed("[audio] play Story/Level6Story/2"));
-		Assert.Equal(DD.RIGHT, Find("BottomText").GetComponent<BottomText>().side);
 		Assert.False(Find("BlockLayer2").activeSelf);
 		Assert.False(Find("Next").activeSelf);
 		Run("tap SkipBtn\nwait 3");
