@@ -96,7 +96,7 @@ public static partial class Scenes
 			var bar = IconBar("Bands", canvas, 3);
 			foreach (Transform icon in bar)
 			{
-				icon.GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) view.OnRibbonSelect(icon.gameObject); });
+				icon.GetComponent<Toggle>().onValueChanged.AddListener(on => { view.OnRibbonSelect(icon.gameObject); });
 			}
 			ui.SecondIcons = new[] { bar };
 			canvas.Find("Left_Anchor/SecondBar/CloseBtn").GetComponent<Button>().onClick.AddListener(ui.HideSecondBar);
