@@ -53,13 +53,7 @@ namespace UnityEngine
         }
 
         /// <summary>Copies the whole hierarchy: a root copy keeps the original's world placement.</summary>
-        public static T Instantiate<T>(T original) where T : Object => Host.Clone(original, null, false, true);
-
-        /// <summary>Copies under parent, keeping the original's local placement.</summary>
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Host.Clone(original, parent, true, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            Host.Clone(original, parent, true, worldPositionStays);
+        public static T Instantiate<T>(T original) where T : Object => Host.Clone(original);
 
         /// <summary>The first component of type T on an active loaded object.</summary>
         public static T FindObjectOfType<T>() where T : Object
