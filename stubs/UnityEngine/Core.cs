@@ -189,8 +189,6 @@ namespace UnityEngine
         /// <summary>Calls the method on every MonoBehaviour (enabled or not) of this active object; throws when none receives it.</summary>
         public void SendMessage(string methodName) => Send(methodName, null, false);
 
-        public void SendMessage(string methodName, object value) => Send(methodName, value, true);
-
         void Send(string methodName, object value, bool hasArg)
         {
             bool received = false;
@@ -222,12 +220,6 @@ namespace UnityEngine
             set { go.name = value; }
         }
 
-        public string tag
-        {
-            get { return go.tag; }
-            set { go.tag = value; }
-        }
-
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -236,7 +228,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -264,14 +255,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 
         public void StopCoroutine(Coroutine routine) => Host.StopCoroutine(routine);
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Host.coroutines.ToArray())
-            {
-                if (c.owner == this && c.root == routine) Host.StopCoroutine(c);
-            }
-        }
 
         public void StopAllCoroutines() => Host.StopAll(this);
     }
@@ -367,7 +350,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public Transform root => go.Root.transform;
         public int childCount => go.children.Count;
         public Transform GetChild(int index) => go.children[index].transform;
 
@@ -425,8 +407,6 @@ namespace UnityEngine
 
         List<GameObject> Siblings => go.parentGo != null ? go.parentGo.children : Host.roots;
 
-        public int GetSiblingIndex() => Host.IndexRef(Siblings, go);
-
         public void SetSiblingIndex(int index)
         {
             List<GameObject> list = Siblings;
@@ -436,8 +416,6 @@ namespace UnityEngine
 
         /// <summary>Moves to the end of its parent's children (of the root order for a root): drawn last.</summary>
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         /// <summary>Enumerates a snapshot of the children.</summary>
         public IEnumerator GetEnumerator() => go.children.Select(c => c.transform).ToList().GetEnumerator();
