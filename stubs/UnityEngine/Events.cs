@@ -52,7 +52,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -65,16 +64,6 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler
     {
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
     }
 
     public interface IPointerClickHandler : IEventSystemHandler
@@ -105,22 +94,15 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 position;
-        public Vector2 delta;
-        public GameObject pointerDrag;
     }
 
     public enum EventTriggerType
     {
-        PointerDown = 2,
-        PointerUp = 3,
         PointerClick = 4,
-        Drag = 5,
-        BeginDrag = 13,
-        EndDrag = 14,
     }
 
     /// <summary>Turns pointer events on its object into UnityEvents, one entry per event kind.</summary>
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class EventTrigger : MonoBehaviour, IPointerClickHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -146,12 +128,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
-        public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
         public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
-        public virtual void OnBeginDrag(PointerEventData eventData) => Execute(EventTriggerType.BeginDrag, eventData);
-        public virtual void OnDrag(PointerEventData eventData) => Execute(EventTriggerType.Drag, eventData);
-        public virtual void OnEndDrag(PointerEventData eventData) => Execute(EventTriggerType.EndDrag, eventData);
     }
 }
 
@@ -166,14 +143,11 @@ namespace UnityEngine
             Vector3 p = go.transform.position;
             Input.mousePosition = p;
             var data = new PointerEventData { position = p };
-            Pointer<IPointerDownHandler>(go, EventTriggerType.PointerDown, h => h.OnPointerDown(data));
-            Pointer<IPointerUpHandler>(go, EventTriggerType.PointerUp, h => h.OnPointerUp(data));
-            Pointer<IPointerClickHandler>(go, EventTriggerType.PointerClick, h => h.OnPointerClick(data));
+            Pointer<IPointerClickHandler>(go, h => h.OnPointerClick(data));
             if (HasCollider(go))
             {
                 Mouse(go, "OnMouseDown");
                 Mouse(go, "OnMouseUp");
-                Mouse(go, "OnMouseUpAsButton");
             }
             return true;
         }
@@ -186,27 +160,22 @@ namespace UnityEngine
             bool mouse = HasCollider(go);
             Input.mousePosition = start;
             var data = new PointerEventData { position = start };
-            Pointer<IPointerDownHandler>(go, EventTriggerType.PointerDown, h => h.OnPointerDown(data));
             if (mouse) Mouse(go, "OnMouseDown");
-            data.pointerDrag = Pointer<IBeginDragHandler>(go, EventTriggerType.BeginDrag, h => h.OnBeginDrag(data));
+            Pointer<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
             Input.mousePosition = end;
             data.position = end;
-            data.delta = end - start;
-            GameObject dragged = Pointer<IDragHandler>(go, EventTriggerType.Drag, h => h.OnDrag(data));
-            if (data.pointerDrag == null) data.pointerDrag = dragged;
+            Pointer<IDragHandler>(go, h => h.OnDrag(data));
             if (mouse) Mouse(go, "OnMouseDrag");
             Collider2D a = go.GetComponent<Collider2D>(), b = onto.GetComponent<Collider2D>();
             Contact contact = a != null && b != null ? BeginContact(a, b) : null;
-            data.delta = Vector2.zero;
             for (int i = 0; i < frames; i++)
             {
-                Pointer<IDragHandler>(go, EventTriggerType.Drag, h => h.OnDrag(data));
+                Pointer<IDragHandler>(go, h => h.OnDrag(data));
                 if (mouse) Mouse(go, "OnMouseDrag");
                 Frame();
             }
             if (contact != null) EndContact(contact);
-            Pointer<IEndDragHandler>(go, EventTriggerType.EndDrag, h => h.OnEndDrag(data));
-            Pointer<IPointerUpHandler>(go, EventTriggerType.PointerUp, h => h.OnPointerUp(data));
+            Pointer<IEndDragHandler>(go, h => h.OnEndDrag(data));
             if (mouse) Mouse(go, "OnMouseUp");
             return true;
         }
@@ -230,25 +199,24 @@ namespace UnityEngine
             return false;
         }
 
-        /// <summary>Sends to every handler on the nearest object, from go upward, that has an enabled handler of that kind; returns that object.</summary>
-        static GameObject Pointer<T>(GameObject go, EventTriggerType id, Action<T> call) where T : class
+        /// <summary>Sends to every handler on the nearest object, from go upward, that has an enabled handler of that kind.</summary>
+        static void Pointer<T>(GameObject go, Action<T> call) where T : class
         {
-            if (!go.activeInHierarchy) return null;
+            if (!go.activeInHierarchy) return;
             for (GameObject o = go; !ReferenceEquals(o, null); o = o.parentGo)
             {
-                List<Component> handlers = o.components.Where(c => c is T && Accepts(c, id)).ToList();
+                List<Component> handlers = o.components.Where(c => c is T && Accepts(c)).ToList();
                 if (handlers.Count == 0) continue;
                 foreach (Component c in handlers)
                 {
-                    if (Accepts(c, id)) call(c as T);
+                    if (Accepts(c)) call(c as T);
                 }
-                return o;
+                return;
             }
-            return null;
         }
 
-        static bool Accepts(Component c, EventTriggerType id) =>
-            !c.destroyed && (!(c is Behaviour b) || b.isActiveAndEnabled) && (!(c is EventTrigger t) || t.Handles(id));
+        static bool Accepts(Component c) =>
+            !c.destroyed && (!(c is Behaviour b) || b.isActiveAndEnabled) && (!(c is EventTrigger t) || t.Handles(EventTriggerType.PointerClick));
 
         static bool HasCollider(GameObject go)
         {

@@ -20,10 +20,6 @@ namespace UnityEngine
     {
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-    }
-
     public static partial class Host
     {
         sealed class Contact
@@ -34,13 +30,13 @@ namespace UnityEngine
 
         static readonly List<Contact> contacts = new List<Contact>();
 
-        /// <summary>Contact between the colliders of a and b: Enter, then `frames` frames with Stay, then Exit.</summary>
-        public static void Touch(GameObject a, GameObject b, int frames = 1)
+        /// <summary>Contact between the colliders of a and b: Enter, then a frame with Stay.</summary>
+        public static void Touch(GameObject a, GameObject b)
         {
             Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
             if (ca == null || cb == null) throw new ArgumentException("Touch: " + (ca == null ? a.name : b.name) + " has no Collider2D");
             Contact contact = BeginContact(ca, cb);
-            for (int i = 0; i < frames; i++) Frame();
+            Frame();
             if (contact != null) EndContact(contact);
         }
 
@@ -58,14 +54,9 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>Exit to both sides, unless the contact already ended silently.</summary>
         static void EndContact(Contact c)
         {
-            if (IndexRef(contacts, c) < 0) return;
             RemoveRef(contacts, c);
-            if (!Valid(c)) return;
-            Trigger(c.a, "OnTriggerExit2D", c.b);
-            Trigger(c.b, "OnTriggerExit2D", c.a);
         }
 
         /// <summary>Trigger messages go to every MonoBehaviour of the collider's object, enabled or not (as in the engine).</summary>

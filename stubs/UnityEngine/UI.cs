@@ -19,7 +19,6 @@ namespace UnityEngine
     public class Renderer : Behaviour
     {
         public string sortingLayerName = "Default";
-        public int sortingOrder;
     }
 
     public class SpriteRenderer : Renderer
