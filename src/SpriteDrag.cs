@@ -4,8 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Drags its object with the pointer: UI drags (the EventSystems handlers) and sprite drags (the
-/// mouse messages of an object with a Collider2D). The object's position follows the pointer. A
+/// Drags its object with the pointer (the EventSystems drag handlers). The object's position follows the pointer. A
 /// drag only starts while this is enabled and the tool on the same object (if any) allows it; a
 /// drag that ends while still enabled sends the object back to where the drag started.
 /// </summary>
@@ -26,7 +25,6 @@ public class SpriteDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 	public bool isDragging { get; private set; }
 
 	private Vector3 m_StartPos;
-	private bool m_Pressed;
 	private bool m_Returning;
 	private Tween m_BackTween;
 
@@ -42,7 +40,6 @@ public class SpriteDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 	private void OnDisable()
 	{
 		isDragging = false;
-		m_Pressed = false;
 	}
 
 	private bool CanDrag()
@@ -80,7 +77,6 @@ public class SpriteDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
 	private void End()
 	{
-		m_Pressed = false;
 		if (!isDragging)
 		{
 			return;
@@ -108,28 +104,6 @@ public class SpriteDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 		End();
 	}
 
-	private void OnMouseDown()
-	{
-		m_Pressed = CanDrag();
-	}
-
-	/// <summary>
-	/// A press only becomes a drag when the pointer moves, so a tap does not send it home.
-	/// </summary>
-	private void OnMouseDrag()
-	{
-		if (m_Pressed && !isDragging)
-		{
-			Begin();
-		}
-		MoveTo(Input.mousePosition);
-	}
-
-	private void OnMouseUp()
-	{
-		End();
-	}
-
 	/// <summary>
 	/// Ends any drag and tweens the object back to where the last drag started, then raises
 	/// OnTweenOverAction.
@@ -137,7 +111,6 @@ public class SpriteDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 	public void BackPosition()
 	{
 		isDragging = false;
-		m_Pressed = false;
 		m_BackTween.Kill();
 		m_Returning = true;
 		m_BackTween = transform.DOMove(m_StartPos, backDuration).SetEase(Ease.OutSine).OnComplete(() =>

@@ -141,14 +141,8 @@ namespace UnityEngine
         {
             if (!Hit(go)) return false;
             Vector3 p = go.transform.position;
-            Input.mousePosition = p;
             var data = new PointerEventData { position = p };
             Pointer<IPointerClickHandler>(go, h => h.OnPointerClick(data));
-            if (HasCollider(go))
-            {
-                Mouse(go, "OnMouseDown");
-                Mouse(go, "OnMouseUp");
-            }
             return true;
         }
 
@@ -157,26 +151,19 @@ namespace UnityEngine
         {
             if (!Hit(go)) return false;
             Vector3 start = go.transform.position, end = onto.transform.position;
-            bool mouse = HasCollider(go);
-            Input.mousePosition = start;
             var data = new PointerEventData { position = start };
-            if (mouse) Mouse(go, "OnMouseDown");
             Pointer<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
-            Input.mousePosition = end;
             data.position = end;
             Pointer<IDragHandler>(go, h => h.OnDrag(data));
-            if (mouse) Mouse(go, "OnMouseDrag");
             Collider2D a = go.GetComponent<Collider2D>(), b = onto.GetComponent<Collider2D>();
             Contact contact = a != null && b != null ? BeginContact(a, b) : null;
             for (int i = 0; i < frames; i++)
             {
                 Pointer<IDragHandler>(go, h => h.OnDrag(data));
-                if (mouse) Mouse(go, "OnMouseDrag");
                 Frame();
             }
             if (contact != null) EndContact(contact);
             Pointer<IEndDragHandler>(go, h => h.OnEndDrag(data));
-            if (mouse) Mouse(go, "OnMouseUp");
             return true;
         }
 
@@ -222,16 +209,6 @@ namespace UnityEngine
         {
             Collider2D c = go.GetComponent<Collider2D>();
             return c != null && c.enabled;
-        }
-
-        /// <summary>OnMouse* go to every MonoBehaviour of the object, enabled or not (as in the engine).</summary>
-        static void Mouse(GameObject go, string message)
-        {
-            if (!go.activeInHierarchy) return;
-            foreach (Component c in go.components.ToArray())
-            {
-                if (c is MonoBehaviour && !c.destroyed) Message(c, message);
-            }
         }
     }
 }
