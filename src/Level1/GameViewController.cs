@@ -328,7 +328,7 @@ namespace Level1
 			dust.DOFade(1, 0.3f).OnComplete(() => {
 				foreach (var bug in bugs)
 				{
-					bug.transform.DOScale(Vector3.one, 0.3f).SetDelay(i * 0.1f);
+					bug.transform.DOScale(Vector3.one, 0.3f).SetDelay(i++ * 0.1f);
 				}
 				AudioManager.Instance.PlaySoundEffect("UI/button_common",0.9f, 0.1f);
 				AudioManager.Instance.PlaySoundEffect("UI/button_common",0.9f, 0.3f);
@@ -463,6 +463,7 @@ namespace Level1
 				PlaySmallParticle(tool.currentCollider.transform.position);
 
                 BlockLayer.Show("BlockLayer2");
+                tool.SetDragEnable(false);
                 tool.drager.BackPosition();
                 tool.drager.OnTweenOverAction += (obj) =>
                 {
