@@ -175,7 +175,6 @@ namespace Level5
             BlockLayer.Show("BlockLayer2");
 
             tools[0].clickTool = false;
-            var tri = tools[0].GetComponent<CollisionTriggerTool>();
             // The popup's body is re-parented under letterSet and kept in a field; the perfume
             // step later fades and hides it, so this step must run first.
             letter = letterMaker.mainBody;
@@ -324,7 +323,6 @@ namespace Level5
             BlockLayer.Show("BlockLayer2");
             tool.SetDragEnable(false);
             tool.RemoveCurrentCollider();
-            var per = tool.transform.GetChild(0).GetComponent<Armature>();
             // Tilts the bottle 30° clockwise while it moves to the spray spot.
             tool.transform.DORotate(new Vector3(0, 0, -30), 0.5f);
             tool.transform.DOMove(perfumeSet.transform.position, 0.5f).OnComplete(() =>
