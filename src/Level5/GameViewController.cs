@@ -184,16 +184,14 @@ namespace Level5
             {
                 // Renderers move to the Default sorting layer and the drag scripts are disabled,
                 // so the letter is drawn with the scene and can no longer be moved.
-                var setss = letter.GetComponentsInChildren<SpriteRenderer>();
-                foreach (var VARIABLE in setss)
+                foreach (var spriteRenderer in letter.GetComponentsInChildren<SpriteRenderer>())
                 {
-                    VARIABLE.sortingLayerName = "Default";
+                    spriteRenderer.sortingLayerName = "Default";
                 }
 
-                var aaaa = letter.GetComponentsInChildren<SpriteDrag>();
-                foreach (var VARIABLE in aaaa)
+                foreach (var drag in letter.GetComponentsInChildren<SpriteDrag>())
                 {
-                    VARIABLE.enabled = false;
+                    drag.enabled = false;
                 }
 
                 var penPos = penTool.transform.position;
@@ -380,8 +378,7 @@ namespace Level5
 
             DOTween.ToAlpha(() => volume.color, x => volume.color = x, 1, 0.5f);
 
-            var setss = letter.GetComponentsInChildren<SpriteRenderer>();
-            foreach (var sp in setss)
+            foreach (var sp in letter.GetComponentsInChildren<SpriteRenderer>())
             {
                 sp.DOFade(0, 0.5f);
             }
@@ -678,25 +675,25 @@ namespace Level5
         private void SetToolDone(GameObject t)
         {
             AudioManager.Instance.PlaySoundEffect("UI/shiny");
-            var cc = t.GetComponent<CollisionTriggerTool>();
-            if (cc)
+            var colTool = t.GetComponent<CollisionTriggerTool>();
+            if (colTool)
             {
-                cc.SetDragEnable(false);
+                colTool.SetDragEnable(false);
             }
 
             // The tool's Image stops taking raycasts during the 1.8 s reward sequence so it cannot
             // be tapped twice, and is turned back on once OnComplete has run.
-            var ii = t.GetComponent<Image>();
-            if (ii)
+            var graphic = t.GetComponent<Image>();
+            if (graphic)
             {
-                ii.raycastTarget = false;
+                graphic.raycastTarget = false;
             }
 
             StartCoroutine(DelayCallBack(1.5f, () =>
             {
                 AudioManager.Instance.PlaySoundEffect("UI/tool_done");
-                var anim = Resources.Load<Transform>("StarAnimImage");
-                var StarAnimImage = GameObject.Instantiate(anim);
+                var StarAnimImagePrefab = Resources.Load<Transform>("StarAnimImage");
+                var StarAnimImage = GameObject.Instantiate(StarAnimImagePrefab);
                 // The star lands 0.2 units to the right of the tool after a 0.5 s delay and
                 // destroys itself when the move ends.
                 StarAnimImage.DOMove(t.transform.position + new Vector3(0.2f, 0, 0), 0.5f).SetDelay(0.5f)
@@ -713,15 +710,15 @@ namespace Level5
                 // OnComplete handler; the Complete flag checked below is read right after this
                 // call.
                 t.SendMessage("OnComplete");
-                if (ii)
+                if (graphic)
                 {
-                    ii.raycastTarget = true;
+                    graphic.raycastTarget = true;
                 }
 
                 int completeCount = 0;
-                foreach (var VARIABLE in tools)
+                foreach (var tool in tools)
                 {
-                    if (VARIABLE.Complete)
+                    if (tool.Complete)
                         completeCount++;
                 }
 
