@@ -250,13 +250,13 @@ namespace Level1
 			secondBar.DOAnchorPosX(-120, 0.4f).SetEase(Ease.InBack).SetDelay(0.4f).OnComplete(() =>
 			{
 				// 将打开的菜单关闭
-				foreach (var page in m_SecondContent)
+				foreach (Transform page in m_SecondContent)
 				{
-					ToggleGroup group = (page as Transform).GetComponent<ToggleGroup>();
+					ToggleGroup group = page.GetComponent<ToggleGroup>();
 					group.allowSwitchOff = true;
-					foreach (Transform item in (page as Transform))
+					foreach (Transform item in page)
 					{
-						(item as Transform).GetComponent<Toggle>().isOn = false;
+						item.GetComponent<Toggle>().isOn = false;
 					}
 					group.allowSwitchOff = false;
 				}

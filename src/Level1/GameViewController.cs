@@ -569,7 +569,7 @@ namespace Level1
 			StartCoroutine(DelayCallBack(1.5f,()=> {
 				AudioManager.Instance.PlaySoundEffect("UI/tool_done", 1, 0);
 				Transform StarAnimImagePrefab = Resources.Load<Transform>("StarAnimImage");
-				Transform StarAnimImage = Instantiate(StarAnimImagePrefab) as Transform;
+				Transform StarAnimImage = Instantiate(StarAnimImagePrefab);
 				StarAnimImage.DOMove(t.transform.position+new Vector3(0.2f,0,0), 0.5f).SetDelay(0.5f).OnComplete(()=> {
                     Destroy(StarAnimImage.gameObject);
                 });
