@@ -365,7 +365,7 @@ namespace Level1
 						particle.Play();
 					}
 				}).OnComplete(()=>{
-					handle.DOLocalRotate(new Vector3(0,0,0), 0.2f).OnComplete(()=>{
+					handle.DOLocalRotate(Vector3.zero, 0.2f).OnComplete(()=>{
 						bug.transform.DOScale(Vector3.zero,0.3f).SetEase(Ease.InBack).OnComplete(()=>{
 							PlaySmallParticle(bug.transform.position);
 							//消灭昆虫
