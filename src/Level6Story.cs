@@ -45,8 +45,7 @@ public class Level6Story : LevelStoryBase
         base.ReadData();
 
         // One direction per dialogue step, for the four story steps handled below.
-        DD[] ddArray = { DD.LEFT, DD.RIGHT, DD.RIGHT, DD.LEFT };
-        _direction = ddArray.ToList<DD>();
+        _direction = new[] { DD.LEFT, DD.RIGHT, DD.RIGHT, DD.LEFT }.ToList();
     }
 
     void StartAnimation()

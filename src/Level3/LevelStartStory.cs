@@ -31,8 +31,7 @@ namespace Level3 {
 
 			// Five empty entries give the story five direction slots, matching the five dialogue
 			// steps below.
-			DD[] dds = new DD[5];
-			_direction = dds.ToList();
+			_direction = new DD[5].ToList();
 		}
 
 		void StartAnimation()

@@ -28,7 +28,7 @@ namespace Level4
             base.ReadData();
             // One entry per story step. The story base class uses _direction to pick a side for
             // each step.
-            var arr = new DD[]{
+            _direction = new DD[]{
             DD.LEFT,
             DD.LEFT,
             DD.RIGHT,
@@ -48,8 +48,7 @@ namespace Level4
             DD.RIGHT,
             DD.RIGHT,
             DD.RIGHT
-            };
-            _direction = arr.ToList();
+            }.ToList();
         }
         void StartAnimation()
         {
