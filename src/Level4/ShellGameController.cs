@@ -52,9 +52,9 @@ namespace Level4
             }
             // Random.Range with ints excludes the upper bound. A group of 4 gives an index from 0
             // to 3, so the list must not be empty.
-            int length = Random.Range(0, shellList.Count);
-            shellList[length].shellType = ShellType.Pearl;
-            shellList[length].item.sprite = pearl;
+            int index = Random.Range(0, shellList.Count);
+            shellList[index].shellType = ShellType.Pearl;
+            shellList[index].item.sprite = pearl;
         }
         /// <summary>
         /// 贝壳被点击
