@@ -8,9 +8,6 @@ public class FinishGameViewController : BaseView
     [Space]
     public Level6Story story;
     #region Methods
-    public FinishGameViewController()
-    {
-    }
     private void Start()
     {
     }
