@@ -232,7 +232,7 @@ public class GameUIController : MonoBehaviour
 		BlockLayer.Show("BlockLayer2");
 		secondBar.DOKill();
 		AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0.4f);
-		secondBar.DOAnchorPosX(-120, 0.4f).SetEase(Ease.InBack).SetDelay(0.4f).OnComplete((() =>
+		secondBar.DOAnchorPosX(-120, 0.4f).SetEase(Ease.InBack).SetDelay(0.4f).OnComplete(() =>
 		{
 			foreach (Transform second in m_SecondContent)
 			{
@@ -248,7 +248,7 @@ public class GameUIController : MonoBehaviour
 			}
 			secondBar.gameObject.SetActive(false);
 			secondBar.Find("CloseBtn").gameObject.SetActive(false);
-		}));
+		});
 
 		firstBar.gameObject.SetActive(true);
 		firstBar.DOKill();
